@@ -244,10 +244,10 @@ public class main_cont : MonoBehaviour {
 				if ( yesno == flg_dialog.yes ){
 					dialog_yesno(false);
 					// Opens the IAP scene without close_menu because no menu scene is open at this
-					// point. nextmode is set after the mode switch so play resumes at the judge
-					// step when the menu closes.
+					// point. playmode is set after the mode switch so play resumes at the judge
+					// step when the menu closes; TURNNEXT would run again and overwrite nextmode.
 					open_iap_menu_from_dialog();
-					play_cont1.nextmode	= pmode.PMODE_JUDGE_RESUME;
+					play_cont1.playmode	= pmode.PMODE_JUDGE_RESUME;
 				}
 				break;
 
