@@ -1,6 +1,7 @@
 // The start: does the engine's part for the game. It builds each scene's objects as the scenes do, runs
 // frames (60 a second of game time), reads typed commands and prints what the screen would show.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -57,7 +58,7 @@ public static class Program {
 				Input.mouse_held = false;
 				break;
 			case "down":
-				Input.mousePosition = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0);
+				Input.mousePosition = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0);
 				Input.mouse_down = !Input.mouse_held;
 				Input.mouse_held = true;
 				break;
@@ -104,7 +105,8 @@ public static class Program {
 		GameObject script = GameObject.Find("script_cont");
 		general g = script.GetComponent<general>();
 		Console.WriteLine("mode: " + script.GetComponent<main_cont>().mode + "  playmode: " + script.GetComponent<play_cont>().playmode);
-		foreach(GameObject o in engine.objects.Where(o => o.activeInHierarchy && o.GetComponent<Text>()?.enabled == true)){
+		// 画面の外へ滑らせたパネルの文字は出さない
+		foreach(GameObject o in engine.objects.Where(o => o.activeInHierarchy && o.GetComponent<Text>()?.enabled == true && Math.Abs(o.transform.position.y) < 800)){
 			Console.WriteLine(o.name + ": " + o.GetComponent<Text>().text?.Replace("\n", " / "));
 		}
 		GameObject[] cells = engine.objects.Where(o => o.name == "block(Clone)").ToArray();

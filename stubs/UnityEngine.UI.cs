@@ -8,7 +8,11 @@ namespace UnityEngine.Events {
 	public class UnityEvent {
 		List<Action> listeners = new List<Action>();
 		public void AddListener(Action call) { listeners.Add(call); }
-		public void Invoke() { foreach (Action a in listeners.ToArray()) { a(); } }
+		public void Invoke() {
+			foreach (Action a in listeners.ToArray()) {
+				try { a(); } catch (Exception e) { engine.log_exception(e); }
+			}
+		}
 	}
 }
 

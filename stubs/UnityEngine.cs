@@ -68,7 +68,7 @@ namespace UnityEngine {
 		internal IEnumerable<GameObject> self_and_descendants() {
 			return new[] { this }.Concat(transform.children.ToArray().SelectMany(t => t.gameObject.self_and_descendants()));
 		}
-		public GameObject root => transform.parent == null ? this : transform.parent.gameObject.root;
+		internal GameObject root => transform.parent == null ? this : transform.parent.gameObject.root;
 	}
 
 	public class Component : Object {
@@ -129,7 +129,6 @@ namespace UnityEngine {
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator *(Vector3 a, float k) => new Vector3(a.x * k, a.y * k, a.z * k);
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:0.#}, {1:0.#}, {2:0.#})", x, y, z);
 	}
 
 	public struct Quaternion {

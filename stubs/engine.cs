@@ -74,7 +74,16 @@ namespace UnityEngine {
 
 		internal static void call(object target, string method, params object[] args) {
 			MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			m?.Invoke(target, args.Length == 0 ? null : args);
+			try {
+				m?.Invoke(target, args.Length == 0 ? null : args);
+			} catch (TargetInvocationException e) {
+				log_exception(e.InnerException);
+			}
+		}
+
+		// Unity のように例外は記録して続ける
+		internal static void log_exception(Exception e) {
+			Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 		}
 
 		static void destroy_now(Object o) {

@@ -12,7 +12,9 @@ public class jobs_tests {
 		fresh();
 		run("frames 100");
 		Assert.Equal(main_mode.title, main.mode);
-		run("frames 40", "click btn_next", "frames 5", "click btn_next", "frames 5", "click btn_close", "frames 30");
+		run("frames 40");
+		Assert.False(find("btn_close").activeSelf);
+		run("click btn_next", "frames 5", "click btn_next", "frames 5", "click btn_close", "frames 30");
 		Assert.Equal(main_mode.select, main.mode);
 		Assert.Equal(1, g.save1.flg_howto_first);
 	}
@@ -24,6 +26,7 @@ public class jobs_tests {
 		run("frames 150", "click btn_pic2", "frames 150");
 		Assert.Equal(pmode.PMODE_PLAY, play.playmode);
 		Assert.Equal(1, now.pic);
+		Assert.Equal("3", text("text_mayor"));
 		Assert.All(now.block, b => Assert.True(b.exist && b.level >= 1));
 		Assert.Contains(find("script_cont").GetComponents<AudioSource>(), a => a.loop && a.isPlaying && a.clip.name == "sound/bgm01");
 	}
@@ -36,6 +39,8 @@ public class jobs_tests {
 		Assert.Equal(4, cell(1, 4).population);
 		Assert.Equal(11, now.turn);
 		Assert.Equal("2011", text("text_year"));
+		Assert.Equal(1, now.message);
+		Assert.StartsWith("When you touch", text("text_message"));
 		Assert.All(now.block, b => Assert.True(b.exist));
 		Assert.Equal(pmode.PMODE_PLAY, play.playmode);
 	}
@@ -78,7 +83,11 @@ public class jobs_tests {
 	[Fact]
 	public void game_over_ranks_the_city_and_returns_to_select(){
 		resume(s => s.nowplay.mayor_pow = 0, (0, 0, 4, 10));
-		run("click push_dialog_no", "frames 130", "click btn_gameover", "frames 30");
+		run("click push_dialog_no", "frames 130");
+		Assert.Equal(1, find("btn_medal").GetComponent<Image>().color.a);
+		run("click btn_medal");
+		Assert.Equal(0, find("btn_medal").GetComponent<Image>().color.a);
+		run("click btn_gameover", "frames 30");
 		Assert.Equal(main_mode.rank_after_gameover, main.mode);
 		Assert.Equal(0, g.nowrank);
 		Assert.True(find("mark_new").activeSelf);
@@ -195,8 +204,12 @@ public class jobs_tests {
 		Assert.Equal("1,234", text("txt_population"));
 		Assert.False(find("txt_population", 1).GetComponent<Text>().enabled);
 		Assert.Null(GameObject.Find("btn_gc"));
+		find("menu_rank").GetComponent<menu_rank>().push_gamecenter();
+		Assert.Contains("leaderboard opened", output);
 		run("click rank_panel(Clone) 0", "frames 30");
 		Assert.Equal(-112 - 608, find("rank_panel(Clone)", 1).transform.localPosition.y);
+		run("click btn_small");
+		Assert.Equal(0.5f, find("city_block(Clone)").transform.Find("build").localScale.x);
 		run("frames 30", "click rank_panel(Clone) 0", "frames 30");
 		Assert.Equal(-112, find("rank_panel(Clone)", 1).transform.localPosition.y);
 		run("click push_share", "down 0 0", "frames 1");
