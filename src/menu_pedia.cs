@@ -38,7 +38,7 @@ public class menu_pedia : MonoBehaviour {
 		{"img_menu/m_pedia_pic1_1", "img_menu/m_pedia_pic1_2", "img_menu/m_pedia_pic1_3",
 			"img_menu/m_pedia_pic1_4", "img_menu/m_pedia_pic1_5", "img_menu/m_pedia_pic1_6" },
 		{"img_menu/m_pedia_pic2_1", "img_menu/m_pedia_pic2_2", "img_menu/m_pedia_pic2_3",
-			"img_menu/m_pedia_pic2_4", "img_menu/m_pedia_pic2_5", "img_menu/m_pedia_pic1_6" }
+			"img_menu/m_pedia_pic2_4", "img_menu/m_pedia_pic2_5", "img_menu/m_pedia_pic2_6" }
 	};
 
 	private general general1;

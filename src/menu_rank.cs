@@ -226,6 +226,8 @@ public class menu_rank : MonoBehaviour {
 	/// </summary>
 	public void move_rank_panel(int n){
 		if (spdy < -0.1f || spdy > 0.1f) {
+			// Nothing moved, so the lock push_rank_panel set is lifted again.
+			touch_enable = true;
 			return;
 		}
 
@@ -409,7 +411,10 @@ public class menu_rank : MonoBehaviour {
 		} else {
 			general1.save1.flg_small = 0;
 		}
-		block_disp ();
+		// With no preview open there is nothing to redraw; open_city draws it at the new size.
+		if (now_open_panel != -1) {
+			block_disp ();
+		}
 		sound_cont1.PlaySound (14);
 	}
 }

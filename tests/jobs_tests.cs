@@ -194,6 +194,7 @@ public class jobs_tests {
 		run("click btn_pic");
 		Assert.True(masks[0].activeSelf);
 		Assert.False(masks[4].activeSelf);
+		Assert.Equal("img_menu/m_pedia_pic2_6", find("picture6").GetComponent<Image>().sprite.name);
 	}
 
 	[Fact]
@@ -206,7 +207,11 @@ public class jobs_tests {
 		Assert.Null(GameObject.Find("btn_gc"));
 		find("menu_rank").GetComponent<menu_rank>().push_gamecenter();
 		Assert.Contains("leaderboard opened", output);
-		run("click rank_panel(Clone) 0", "frames 30");
+		// 惰性で流れている間のタップは何もせず、次のタップを閉ざさない
+		run("click btn_small", "down 0 100", "frames 1", "down 0 101", "up", "frames 1", "click rank_panel(Clone) 0", "frames 60");
+		Assert.Equal(-112, find("rank_panel(Clone)", 1).transform.localPosition.y);
+		run("click btn_small", "click rank_panel(Clone) 0", "frames 30");
+		Assert.DoesNotContain("error:", output);
 		Assert.Equal(-112 - 608, find("rank_panel(Clone)", 1).transform.localPosition.y);
 		run("click btn_small");
 		Assert.Equal(0.5f, find("city_block(Clone)").transform.Find("build").localScale.x);
