@@ -173,7 +173,7 @@ public class main_cont : MonoBehaviour {
 					dialog_yesno(false);
 					play_cont1.game_initialize();
 					mode_change(main_mode.select);
-					sound_cont1.PlaySound(15);
+					sound_cont1.PlaySound(sound_cont.SE_BOMB);
 				}
 				break;
 
@@ -182,7 +182,7 @@ public class main_cont : MonoBehaviour {
 					dialog_text.text = general1.string_localize("このブロックを消しますか？\n(市長マークを1つ使います)","Do you delete this block?\n(by consumes a mayor mark)");
 					dialog_yesno(true);
 					yesno	= flg_dialog.unknown;
-					sound_cont1.PlaySound_one(1);					// 合成音
+					sound_cont1.PlaySound_one(sound_cont.SE_BTN2);					// 合成音
 					// Dims the blocks while confirming. Both answer branches restore alpha 1.0, so
 					// every exit path must keep that reset.
 					play_cont1.block_disp_select_alpha(0.4f);		// 画像半透明
@@ -195,7 +195,7 @@ public class main_cont : MonoBehaviour {
 					dialog_yesno(false);
 					mode_change(main_mode.play);
 					play_cont1.nextmode	= pmode.PMODE_PLAY;
-					sound_cont1.PlaySound_one(2);					// 合成音
+					sound_cont1.PlaySound_one(sound_cont.SE_BTN3);					// 合成音
 				}
 				if ( yesno == flg_dialog.yes ){						// YES
 					anim_cont1.delete_effect_type(efftype.cursor);	// カーソルエフェクト削除
@@ -211,7 +211,7 @@ public class main_cont : MonoBehaviour {
 					dialog_text.text = general1.string_localize("このレベル10のブロックを集めますか？","Do you combine level10 blocks?");
 					dialog_yesno(true);
 					yesno	= flg_dialog.unknown;
-					sound_cont1.PlaySound_one(1);					// 合成音
+					sound_cont1.PlaySound_one(sound_cont.SE_BTN2);					// 合成音
 					anim_cont1.cursor_effect(general1.save1.nowplay.current_mx,general1.save1.nowplay.current_my);
 					play_cont1.block_flash_effect(false);
 				}
@@ -219,7 +219,7 @@ public class main_cont : MonoBehaviour {
 					anim_cont1.delete_effect_type(efftype.cursor);	// カーソルエフェクト削除
 					dialog_yesno(false);
 					mode_change(main_mode.play);
-					sound_cont1.PlaySound_one(2);					// 合成音
+					sound_cont1.PlaySound_one(sound_cont.SE_BTN3);					// 合成音
 				}
 				if ( yesno == flg_dialog.yes ){						// YES
 					anim_cont1.delete_effect_type(efftype.cursor);	// カーソルエフェクト削除
@@ -234,12 +234,12 @@ public class main_cont : MonoBehaviour {
 					dialog_text.text = general1.string_localize("手詰まりです。\n市長マークを購入しますか？","You can't collect block any more.\nWill you purchase mayor?");
 					dialog_yesno(true);
 					yesno	= flg_dialog.unknown;
-					sound_cont1.PlaySound_one(1);					// 合成音
+					sound_cont1.PlaySound_one(sound_cont.SE_BTN2);					// 合成音
 				}
 				if ( yesno == flg_dialog.no ){
 					dialog_yesno(false);
 					mode_change(main_mode.gameover);
-					sound_cont1.PlaySound_one(2);					// 合成音
+					sound_cont1.PlaySound_one(sound_cont.SE_BTN3);					// 合成音
 				}
 				if ( yesno == flg_dialog.yes ){
 					dialog_yesno(false);
@@ -254,8 +254,8 @@ public class main_cont : MonoBehaviour {
 			case main_mode.gameover:
 				if ( cnt1 == 1 ){
 					sound_cont1.bgm_onoff(false);
-					sound_cont1.PlaySound(11);				// 拍手
-					sound_cont1.PlaySound(19);				// 終了
+					sound_cont1.PlaySound(sound_cont.SE_CLAP);				// 拍手
+					sound_cont1.PlaySound(sound_cont.SE_OVER);				// 終了
 					play_cont1.challenge_open();			// チャレンジ条件確認
 					play_cont1.disp_message_off();
 					general1.sort_ranking_data();
@@ -270,7 +270,7 @@ public class main_cont : MonoBehaviour {
 					btn_medal.SetActive(true);
 					flg_medal_disp	= true;
 					medal_disp(flg_medal_disp);
-					sound_cont1.PlaySound(12);				// ベル
+					sound_cont1.PlaySound(sound_cont.SE_HYOUKA);				// ベル
 				}
 				// Runs on the same tick as the medal reveal, so the game-over panel and the medal
 				// appear together.
@@ -287,7 +287,7 @@ public class main_cont : MonoBehaviour {
 					// rank_after_gameover unloads it and goes to select.
 					SceneManager.LoadScene("menu_rank",LoadSceneMode.Additive);
 					btn_medal.SetActive(false);
-					sound_cont1.PlaySound(1);				// 決定音
+					sound_cont1.PlaySound(sound_cont.SE_BTN2);				// 決定音
 				}
 				break;
 
@@ -450,7 +450,7 @@ public class main_cont : MonoBehaviour {
 		// Gives the mayor button a bounce from 1.2 back to 1.0 as feedback for the tap.
 		btn_mayor.transform.localScale	= new Vector3(1.2f,1.2f,1.0f);
 		iTween.ScaleTo(btn_mayor,iTween.Hash("scale",new Vector3(1.0f,1.0f,1.0f),"time",1.0f,"easeType",iTween.EaseType.easeOutElastic));
-		sound_cont1.PlaySound(6);
+		sound_cont1.PlaySound(sound_cont.SE_PAGE);
 		close_menu(main_mode.play);
 		SceneManager.LoadScene("menu_iap",LoadSceneMode.Additive);
 		mode_change(main_mode.iap);
@@ -500,11 +500,11 @@ public class main_cont : MonoBehaviour {
 	// Dialog_YesNo のボタンに対応する処理
 	public void push_dialog_yes(){
 		yesno	= flg_dialog.yes;
-		sound_cont1.PlaySound(6);
+		sound_cont1.PlaySound(sound_cont.SE_PAGE);
 	}
 	public void push_dialog_no(){
 		yesno	= flg_dialog.no;
-		sound_cont1.PlaySound(6);
+		sound_cont1.PlaySound(sound_cont.SE_PAGE);
 	}
 
 	// Dialog_GameOver の表示非表示

@@ -61,7 +61,7 @@ public class menu_cha : MonoBehaviour{
 				iTween.MoveTo(panel1,iTween.Hash("position",new Vector3(0.0f, 56.0f, 0.0f),"time",0.3f,"easeType",iTween.EaseType.easeOutCubic));
 				sc_origin.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 				page_disp(0);
-				sound_cont1.PlaySound(16);
+				sound_cont1.PlaySound(sound_cont.SE_OPEN);
 				nextmode = 3;
 				break;
 			case 3: // ============= 1ページ目表示
@@ -87,7 +87,7 @@ public class menu_cha : MonoBehaviour{
 			case 6: // ============ 閉じるアニメ
 				if ( cnt == 1 ){
 					iTween.MoveTo(panel1,iTween.Hash("position",new Vector3(0.0f, 1200.0f, 0.0f),"time",0.3f,"easeType",iTween.EaseType.easeInCubic));
-					sound_cont1.PlaySound(16);
+					sound_cont1.PlaySound(sound_cont.SE_OPEN);
 				}
 				// Closes after 15 frames, which gives the 0.3 s slide time to finish at roughly 50
 				// fps or more.
@@ -109,7 +109,7 @@ public class menu_cha : MonoBehaviour{
 	// どこかを押すと =================================================
 	public void close_menu(){
 		nextmode	= 6;
-		sound_cont1.PlaySound(6);
+		sound_cont1.PlaySound(sound_cont.SE_PAGE);
 	}
 	public void push_next(){
 		switch(nowmode){
@@ -120,7 +120,7 @@ public class menu_cha : MonoBehaviour{
 				nextmode	= 5;
 				break;
 		}
-		sound_cont1.PlaySound(6);
+		sound_cont1.PlaySound(sound_cont.SE_PAGE);
 	}
 	public void push_prev(){
 		switch(nowmode){
@@ -131,7 +131,7 @@ public class menu_cha : MonoBehaviour{
 				nextmode	= 4;
 				break;
 		}
-		sound_cont1.PlaySound(6);
+		sound_cont1.PlaySound(sound_cont.SE_PAGE);
 	}
 	/// <summary>
 	/// Pages are 640 units apart. Page n shifts sc_origin by -640 * n, for example page 2 moves to

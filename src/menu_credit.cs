@@ -41,7 +41,7 @@ public class menu_credit : MonoBehaviour{
 			case 2: // ============ 開くアニメ
 				if (cnt == 1){
 					iTween.MoveTo(panel1,iTween.Hash("position",new Vector3(0.0f, 56.0f, 0.0f),"time",0.3f,"easeType",iTween.EaseType.easeOutCubic));
-					sound_cont1.PlaySound(16);
+					sound_cont1.PlaySound(sound_cont.SE_OPEN);
 					// After sliding in, it goes idle in mode 0 until close_menu sets mode 3.
 					nextmode = 0;
 				}
@@ -49,7 +49,7 @@ public class menu_credit : MonoBehaviour{
 			case 3: // ============ 閉じるアニメ
 				if (cnt == 1){
 					iTween.MoveTo(panel1,iTween.Hash("position",new Vector3(0.0f, 1200.0f, 0.0f),"time",0.3f,"easeType",iTween.EaseType.easeInCubic));
-					sound_cont1.PlaySound(16);
+					sound_cont1.PlaySound(sound_cont.SE_OPEN);
 				}
 				if (cnt == 15){
 					main_cont1.close_menu(main_mode.play);
@@ -66,7 +66,7 @@ public class menu_credit : MonoBehaviour{
 	// どこかを押すと 閉じる ===============================================
 	public void close_menu(){
 		nextmode	= 3;
-		sound_cont1.PlaySound(6);
+		sound_cont1.PlaySound(sound_cont.SE_PAGE);
 	}
 	// メーラー
 	public void OpenMailer() {

@@ -68,7 +68,7 @@ public class menu_howto : MonoBehaviour {
                     "time", 0.3f,
                     "easeType", iTween.EaseType.easeOutCubic
                 ));
-                sound_cont1.PlaySound(16);
+                sound_cont1.PlaySound(sound_cont.SE_OPEN);
                 // Setting nextmode to 0 makes the viewer idle, which is the only state where next
                 // and prev are accepted.
                 nextmode = 0;
@@ -91,7 +91,7 @@ public class menu_howto : MonoBehaviour {
                 btn_prev.SetActive(false);
                 btn_next.SetActive(true);
                 page_text.text = string.Format("{0}", now_pic + 1) + "/3";
-                sound_cont1.PlaySound(6);
+                sound_cont1.PlaySound(sound_cont.SE_PAGE);
             }
             break;
         case 4:						//写真2
@@ -109,7 +109,7 @@ public class menu_howto : MonoBehaviour {
                 btn_prev.SetActive(true);
                 btn_next.SetActive(true);
                 page_text.text = string.Format("{0}", now_pic + 1) + "/3";
-                sound_cont1.PlaySound(6);
+                sound_cont1.PlaySound(sound_cont.SE_PAGE);
             }
             break;
         case 5:						//写真3
@@ -127,7 +127,7 @@ public class menu_howto : MonoBehaviour {
                 // Reaching the last page always shows the close button, even on the first viewing.
                 btn_close.SetActive(true);
                 page_text.text = string.Format("{0}", now_pic + 1) + "/3";
-                sound_cont1.PlaySound(6);
+                sound_cont1.PlaySound(sound_cont.SE_PAGE);
             }
             break;
         case 6:						//終了前
@@ -137,7 +137,7 @@ public class menu_howto : MonoBehaviour {
                     "time", 0.3f,
                     "easeType", iTween.EaseType.easeInCubic
                 ));
-                sound_cont1.PlaySound(16);
+                sound_cont1.PlaySound(sound_cont.SE_OPEN);
             }
             // Closes after 15 frames so the 0.3 s slide-out can finish first, at 60 fps 18 frames
             // would be needed, so the tail may be cut short at lower framerates.
@@ -158,7 +158,7 @@ public class menu_howto : MonoBehaviour {
     //何かを押した時（メニューを閉じる）
     public void close_menu() {
         nextmode = 6;
-        sound_cont1.PlaySound(6);
+        sound_cont1.PlaySound(sound_cont.SE_PAGE);
     }
 
     //写真をスクロールさせる（画像変更）

@@ -56,7 +56,7 @@ public class menu_iap : MonoBehaviour {
                     "time", 0.3f,
                     "easeType", iTween.EaseType.easeOutCubic
                 ));
-                sound_cont1.PlaySound(16);
+                sound_cont1.PlaySound(sound_cont.SE_OPEN);
                 nextmode = 0;
             }
             break;
@@ -67,7 +67,7 @@ public class menu_iap : MonoBehaviour {
                     "time", 0.3f,
                     "easeType", iTween.EaseType.easeInCubic
                 ));
-                sound_cont1.PlaySound(16);
+                sound_cont1.PlaySound(sound_cont.SE_OPEN);
             }
             if (cnt == 15) {
                 main_cont1.close_menu(main_mode.play);
@@ -91,7 +91,7 @@ public class menu_iap : MonoBehaviour {
             return;
         }
         nextmode = 3;
-        sound_cont1.PlaySound(6);
+        sound_cont1.PlaySound(sound_cont.SE_PAGE);
     }
 
     //括弧内のものを買う
@@ -110,11 +110,11 @@ public class menu_iap : MonoBehaviour {
             "time", 0.3f,
             "easeType", iTween.EaseType.linear
         ));
-        sound_cont1.PlaySound(6);
+        sound_cont1.PlaySound(sound_cont.SE_PAGE);
     }
     //課金成功時の処理
     public void success_payment() {
-        sound_cont1.PlaySound(4);
+        sound_cont1.PlaySound(sound_cont.SE_BONUS);
         //実際に消費したりする部分
         general1.save1.flg_payment = true;
         general1.save1.flg_remove_ads = true;

@@ -40,7 +40,7 @@ public class menu_main : MonoBehaviour {
             break;
         case 1:						//起動後
             if (cnt == 1) {
-                sound_cont1.PlaySound(6);
+                sound_cont1.PlaySound(sound_cont.SE_PAGE);
             }
             // Opens after 4 frames, quicker than the 8 used by the other menus.
             if (cnt == 4) {
@@ -56,7 +56,7 @@ public class menu_main : MonoBehaviour {
                     "time", 0.3f,
                     "easeType", iTween.EaseType.easeOutCubic
                 ));
-                sound_cont1.PlaySound(16);
+                sound_cont1.PlaySound(sound_cont.SE_OPEN);
             }
             break;
         case 3:						//終了前
@@ -66,7 +66,7 @@ public class menu_main : MonoBehaviour {
                     "time", 0.3f,
                     "easeType", iTween.EaseType.easeInCubic
                 ));
-                sound_cont1.PlaySound(16);
+                sound_cont1.PlaySound(sound_cont.SE_OPEN);
             }
             // 15 frames lets the slide-out play before control passes back with the play mode.
             if (cnt == 15) {
@@ -81,7 +81,7 @@ public class menu_main : MonoBehaviour {
                     "time", 0.3f,
                     "easeType", iTween.EaseType.easeInCubic
                 ));
-                sound_cont1.PlaySound(16);
+                sound_cont1.PlaySound(sound_cont.SE_OPEN);
             }
             if (cnt == 15) {
                 main_cont1.close_menu(main_mode.dialog_restart);
@@ -100,7 +100,7 @@ public class menu_main : MonoBehaviour {
     //何かを押した時（メニューを閉じる）
     public void close_menu() {
         nextmode = 3;
-        sound_cont1.PlaySound(6);
+        sound_cont1.PlaySound(sound_cont.SE_PAGE);
     }
 
     //遊び方

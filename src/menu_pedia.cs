@@ -107,7 +107,7 @@ public class menu_pedia : MonoBehaviour {
 				// Slides the panel down from y 1200, where Start parked it, to y 56.
 				iTween.MoveTo (panel1, iTween.Hash ("position", new Vector3 (0, 56, 0),
 					"time", 0.3f, "easeType", iTween.EaseType.easeOutCubic));
-				sound_cont1.PlaySound (16);
+				sound_cont1.PlaySound (sound_cont.SE_OPEN);
 				// Input is accepted only after this, because the push_ handlers ignore clicks
 				// unless nowmode is 0.
 				nextmode = 0;
@@ -118,7 +118,7 @@ public class menu_pedia : MonoBehaviour {
 			if (cnt == 1) {
 				set_page (0, true);
 				nextmode = 0;
-				sound_cont1.PlaySound (6);
+				sound_cont1.PlaySound (sound_cont.SE_PAGE);
 			}
 			break;
 
@@ -126,7 +126,7 @@ public class menu_pedia : MonoBehaviour {
 			if (cnt == 1) {
 				set_page (1, true);
 				nextmode = 0;
-				sound_cont1.PlaySound (6);
+				sound_cont1.PlaySound (sound_cont.SE_PAGE);
 			}
 			break;
 
@@ -134,7 +134,7 @@ public class menu_pedia : MonoBehaviour {
 			if (cnt == 1) {
 				set_page (2, true);
 				nextmode = 0;
-				sound_cont1.PlaySound (6);
+				sound_cont1.PlaySound (sound_cont.SE_PAGE);
 			}
 			break;
 
@@ -142,7 +142,7 @@ public class menu_pedia : MonoBehaviour {
 			if (cnt == 1) {
 				set_page (3, true);
 				nextmode = 0;
-				sound_cont1.PlaySound (6);
+				sound_cont1.PlaySound (sound_cont.SE_PAGE);
 			}
 			break;
 
@@ -150,7 +150,7 @@ public class menu_pedia : MonoBehaviour {
 			if (cnt == 1) {
 				set_page (4, true);
 				nextmode = 0;
-				sound_cont1.PlaySound (6);
+				sound_cont1.PlaySound (sound_cont.SE_PAGE);
 			}
 			break;
 
@@ -158,7 +158,7 @@ public class menu_pedia : MonoBehaviour {
 			if (cnt == 1) {
 				set_page (5, true);
 				nextmode = 0;
-				sound_cont1.PlaySound (6);
+				sound_cont1.PlaySound (sound_cont.SE_PAGE);
 			}
 			break;
 
@@ -166,7 +166,7 @@ public class menu_pedia : MonoBehaviour {
 			if (cnt == 1) {
 				iTween.MoveTo (panel1, iTween.Hash ("position", new Vector3 (0, 1200, 0),
 					"time", 0.3f, "easeType", iTween.EaseType.easeInCubic));
-				sound_cont1.PlaySound (16);
+				sound_cont1.PlaySound (sound_cont.SE_OPEN);
 			}
 			// Waits 15 frames after the slide-out starts before handing control back to play mode.
 			if (cnt == 15) {
@@ -194,7 +194,7 @@ public class menu_pedia : MonoBehaviour {
 	/// </summary>
 	public void close_menu() {
 		nextmode = 10;
-		sound_cont1.PlaySound (6);
+		sound_cont1.PlaySound (sound_cont.SE_PAGE);
 	}
 
 	public void change_pic() {
@@ -206,7 +206,7 @@ public class menu_pedia : MonoBehaviour {
 		renew_btn_pic ();
 		set_picture ();
 		set_mask_onoff ();
-		sound_cont1.PlaySound (14);
+		sound_cont1.PlaySound (sound_cont.SE_DOT);
 	}
 
 	private void renew_btn_pic() {

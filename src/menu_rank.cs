@@ -160,7 +160,7 @@ public class menu_rank : MonoBehaviour {
 					"position", new Vector3(0, 56, 0),
 					"time", 0.3f,
 					"easeType", iTween.EaseType.easeOutCubic));
-				sound_cont1.PlaySound (16);
+				sound_cont1.PlaySound (sound_cont.SE_OPEN);
 
 				// Opens the newest city's preview on entry; 30 here means no new entry.
 				if (general1.nowrank >= 0 && general1.nowrank < 30) {
@@ -176,7 +176,7 @@ public class menu_rank : MonoBehaviour {
 					"position", new Vector3(0, 1200, 0),
 					"time", 0.3f,
 					"easeType", iTween.EaseType.easeInCubic));
-				sound_cont1.PlaySound (16);
+				sound_cont1.PlaySound (sound_cont.SE_OPEN);
 
 				general1.reset_rank_new ();
 			}
@@ -217,7 +217,7 @@ public class menu_rank : MonoBehaviour {
 		}
 		touch_enable = false;
 		move_rank_panel (n);
-		sound_cont1.PlaySound (5);
+		sound_cont1.PlaySound (sound_cont.SE_CURSOR);
 	}
 
 	/// <summary>
@@ -415,6 +415,6 @@ public class menu_rank : MonoBehaviour {
 		if (now_open_panel != -1) {
 			block_disp ();
 		}
-		sound_cont1.PlaySound (14);
+		sound_cont1.PlaySound (sound_cont.SE_DOT);
 	}
 }

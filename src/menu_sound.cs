@@ -58,7 +58,7 @@ public class menu_sound : MonoBehaviour {
 				
 				nextmode = 0;	//0番目の動作へ遷移
 
-				sound_cont1.PlaySound (16);
+				sound_cont1.PlaySound (sound_cont.SE_OPEN);
 			}
 			break;
 		case 3:		//蓋する（終了）
@@ -67,7 +67,7 @@ public class menu_sound : MonoBehaviour {
 					"position", new Vector3(0, 1200, 0),
 					"time", 0.3f,
 					"easeType", iTween.EaseType.easeInCubic));
-				sound_cont1.PlaySound (16);
+				sound_cont1.PlaySound (sound_cont.SE_OPEN);
 			}
 			if (cnt == 15) {
 				main_cont1.close_menu (main_mode.play);	//メインへ振る
@@ -113,7 +113,7 @@ public class menu_sound : MonoBehaviour {
 			general1.save1.volume_se = 3;
 		}
 		disp_renew();
-		sound_cont1.PlaySound (1);
+		sound_cont1.PlaySound (sound_cont.SE_BTN2);
 	}
 
 	public void push_volume_bgm(){

@@ -210,7 +210,7 @@ public partial class play_cont : MonoBehaviour {
 				if(play_cnt == 1){
 					collect_joint_same_color();	// つながっているブロックを１ヶ所に集める
 					block_flash_effect(false);
-					sound_cont1.PlaySound(3);	// プリンのため息
+					sound_cont1.PlaySound(sound_cont.SE_BLOCK);	// プリンのため息
 					block_form_check_all();	// ブロックの繋がり判定
 					block_disp_all();
 					add_turn();
@@ -228,7 +228,7 @@ public partial class play_cont : MonoBehaviour {
 						nextmode = pmode.PMODE_LEVELUP;	// レベルが上がる
 					}else{
 						nextmode = pmode.PMODE_DOWN;	// ブロックが落ちる
-						sound_cont1.PlaySound(8);	// レベルアップ効果音
+						sound_cont1.PlaySound(sound_cont.SE_LEVEL1);	// レベルアップ効果音
 						anim_cont.levelup(block_obj[current_my, current_mx].transform.Find("build").gameObject);
 					}
 				}
@@ -243,11 +243,11 @@ public partial class play_cont : MonoBehaviour {
 					// レベル10の場合は白色に変化する
 					if(general1.save1.nowplay.block[level_mx + level_my * 5].level == 10){
 						 general1.save1.nowplay.block[level_mx + level_my * 5].color = general1.BLOCK_COLOR_WHITE;
-						sound_cont1.PlaySound(10);
+						sound_cont1.PlaySound(sound_cont.SE_LEVEL3);
 					}else if(general1.save1.nowplay.block[level_mx + level_my * 5].level >= 11){
 						 general1.save1.nowplay.block[level_mx + level_my * 5].color = general1.BLOCK_COLOR_GOLD;
 					}
-					sound_cont1.PlaySound(8, se_pitch);	// レベルアップ効果音
+					sound_cont1.PlaySound(sound_cont.SE_LEVEL1, se_pitch);	// レベルアップ効果音
 					anim_cont1.level_effect( general1.save1.nowplay.block[level_mx + level_my * 5].level, level_mx, level_my );
 block_disp_all();
 Transform buid1 = block_obj[level_my, level_mx].transform.Find("build");
@@ -307,7 +307,7 @@ anim_cont.levelup(block_obj[level_my, level_mx].transform.Find("build").gameObje
 								// keeps falling from there.
 								if(check_down_block(x, y) == false){
 									block[x + (y * 5)].down_mode = 2;	// 2 to 15 mode change
-									sound_cont1.PlaySound_one(7);	// ブロックが落ちた音
+									sound_cont1.PlaySound_one(sound_cont.SE_DOWN);	// ブロックが落ちた音
 								}else{
 									// 下ブロックがあった場合は条件ロジックだけ
 								}
@@ -341,7 +341,7 @@ anim_cont.levelup(block_obj[level_my, level_mx].transform.Find("build").gameObje
 					// ここでdeleteモードにします
 					int current_mx1 = general1.save1.nowplay.current_mx;
 					int current_my1 = general1.save1.nowplay.current_my;
-					sound_cont1.PlaySound_one(15);	// ブロックが消える音
+					sound_cont1.PlaySound_one(sound_cont.SE_BOMB);	// ブロックが消える音
 					anim_cont1.bom_effect(current_mx1, current_my1);	// 爆発する
 					reset_block(current_mx1, current_my1, false);	// 指定したブロックを消す
 					calc_total_population();
@@ -447,6 +447,6 @@ anim_cont.levelup(block_obj[level_my, level_mx].transform.Find("build").gameObje
 			general1.save1.flg_small = 0;
 		}
 		block_disp_all();	// ブロック表示
-		sound_cont1.PlaySound(14);	// すごい可愛いサウンド
+		sound_cont1.PlaySound(sound_cont.SE_DOT);	// すごい可愛いサウンド
 	}
 }

@@ -273,66 +273,66 @@ public partial class play_cont : MonoBehaviour {
 		switch(after_level){
 			case 11:case 13:case 14:case 15:case 16:
 				anim_cont1.medal_effect(after_level, 0);
-				sound_cont1.PlaySound(13);	// トライ成功
+				sound_cont1.PlaySound(sound_cont.SE_FAN1);	// トライ成功
 				break;
 			case 12:
 				anim_cont1.medal_effect(after_level, 0);
-				sound_cont1.PlaySound(20);	// オラル富士
+				sound_cont1.PlaySound(sound_cont.SE_FAN4);	// オラル富士
 				break;
 			case 17:case 18:		//--- 市長進呈系レベルアップ ---無限ポートタワー
 				anim_cont1.medal_effect(after_level, 1);
 				general1.save1.nowplay.mayor_pow += 1;
-				sound_cont1.PlaySound(17);	// チャリィーン心固の音
+				sound_cont1.PlaySound(sound_cont.SE_FAN2);	// チャリィーン心固の音
 				break;
 			case 19:			//--- 無限ブリッジ
 				anim_cont1.medal_effect(after_level, 1);
 				general1.save1.nowplay.mayor_pow += 1;
 				if(general1.save1.nowplay.pic == 0){
-					sound_cont1.PlaySound(22);	// 花火
+					sound_cont1.PlaySound(sound_cont.SE_RUSSIA);	// 花火
 				}else{
-					sound_cont1.PlaySound(17);	// チャリィーン心固の音
+					sound_cont1.PlaySound(sound_cont.SE_FAN2);	// チャリィーン心固の音
 				}
 				break;
 			case 20:			//--- 無限シップ
 				anim_cont1.medal_effect(after_level, 2);
 				general1.save1.nowplay.mayor_pow += 2;
-				sound_cont1.PlaySound(17);	// チャリィーン心固の音
+				sound_cont1.PlaySound(sound_cont.SE_FAN2);	// チャリィーン心固の音
 				break;
 			case 21:			//--- 無限ワークビル
 				anim_cont1.medal_effect(after_level, 3);
 				general1.save1.nowplay.mayor_pow += 3;
-				sound_cont1.PlaySound(17);	// チャリィーン心固の音
+				sound_cont1.PlaySound(sound_cont.SE_FAN2);	// チャリィーン心固の音
 				break;
 			case 22:			//--- 無限ピラ
 				anim_cont1.medal_effect(after_level, 4);
 				general1.save1.nowplay.mayor_pow += 4;
-				sound_cont1.PlaySound(17);	// チャリィーン心固の音
+				sound_cont1.PlaySound(sound_cont.SE_FAN2);	// チャリィーン心固の音
 				break;
 			case 23:			//--- 無限スタム
 				anim_cont1.medal_effect(after_level, 5);
 				general1.save1.nowplay.mayor_pow += 5;
-				sound_cont1.PlaySound(17);	// チャリィーン心固の音
+				sound_cont1.PlaySound(sound_cont.SE_FAN2);	// チャリィーン心固の音
 				break;
 			case 24:			//--- 無限ロード
 				anim_cont1.medal_effect(after_level, 6);
 				general1.save1.nowplay.mayor_pow += 6;
-				sound_cont1.PlaySound(17);	// チャリィーン心固の音
+				sound_cont1.PlaySound(sound_cont.SE_FAN2);	// チャリィーン心固の音
 				break;
 			case 25:			//--- 無限ドーム
 				anim_cont1.medal_effect(after_level, 7);
 				general1.save1.nowplay.mayor_pow += 7;
-				sound_cont1.PlaySound(17);	// チャリィーン心固の音
+				sound_cont1.PlaySound(sound_cont.SE_FAN2);	// チャリィーン心固の音
 				break;
 			case 26:			//--- 無限スクエア
 				anim_cont1.medal_effect(after_level, 8);
 				general1.save1.nowplay.mayor_pow += 8;
-				sound_cont1.PlaySound(17);	// チャリィーン心固の音
+				sound_cont1.PlaySound(sound_cont.SE_FAN2);	// チャリィーン心固の音
 				break;
 			case 27:case 28:case 29:case 30:case 31:case 32:case 33:case 34:case 35:case 36:
 				//--- 市長進呈系レベルアップ ---無限ビル
 				anim_cont1.medal_effect(after_level, 9);
 				general1.save1.nowplay.mayor_pow += 9;
-				sound_cont1.PlaySound(18);	// キークリック音
+				sound_cont1.PlaySound(sound_cont.SE_FAN3);	// キークリック音
 				break;
 		}
 		// Medal rewards can push the count past MAYER_MAX, so it is clamped here.
