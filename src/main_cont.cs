@@ -77,9 +77,9 @@ public class main_cont : MonoBehaviour {
 		// Fixed-rate stepping. At FRAMERATE 60 the step is about 0.0167 s. Subtracting the step
 		// instead of zeroing keeps the leftover time, but at most one step runs per Update, so a
 		// long frame is not caught up.
-		if ( time1 > 1.0f / (float) general1.FRAMERATE ){
+		if ( time1 > 1.0f / general1.FRAMERATE ){
 			main_frame();
-			time1 -= 1.0f / (float) general1.FRAMERATE;
+			time1 -= 1.0f / general1.FRAMERATE;
 		}
 		// Saves before quitting so progress is kept when the back or escape key is used.
 		if ( Input.GetKey(KeyCode.Escape) ){
@@ -487,13 +487,13 @@ public class main_cont : MonoBehaviour {
 	private void dialog_yesno(bool onoff){
 		if ( onoff == true ){
 			panel_yn.SetActive(true);
-			panel_yn.transform.localPosition = new Vector3(0.0f, (float)PANEL_YN_Y_OFF, 0.0f);
-			iTween.MoveTo(panel_yn,iTween.Hash("position",new Vector3(0.0f, (float)PANEL_YN_Y_ON, 0.0f),"time",0.3f,"easeType",iTween.EaseType.easeOutCubic));
+			panel_yn.transform.localPosition = new Vector3(0.0f, PANEL_YN_Y_OFF, 0.0f);
+			iTween.MoveTo(panel_yn,iTween.Hash("position",new Vector3(0.0f, PANEL_YN_Y_ON, 0.0f),"time",0.3f,"easeType",iTween.EaseType.easeOutCubic));
 		}else{
 			// The start position is forced before tweening, so the slide always runs the full
 			// distance even if a previous tween was still running.
-			panel_yn.transform.localPosition = new Vector3(0.0f, (float)PANEL_YN_Y_ON, 0.0f);
-			iTween.MoveTo(panel_yn,iTween.Hash("position",new Vector3(0.0f, (float)PANEL_YN_Y_OFF, 0.0f),"time",0.3f,"easeType",iTween.EaseType.easeInCubic));
+			panel_yn.transform.localPosition = new Vector3(0.0f, PANEL_YN_Y_ON, 0.0f);
+			iTween.MoveTo(panel_yn,iTween.Hash("position",new Vector3(0.0f, PANEL_YN_Y_OFF, 0.0f),"time",0.3f,"easeType",iTween.EaseType.easeInCubic));
 		}
 	}
 
@@ -562,8 +562,8 @@ public class main_cont : MonoBehaviour {
 	}
 	//広告読み込み
 	private void admob_RequestInterstitial (){
-		string adUnitape = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
-		this.admob_interstitial = new InterstitialAd(adUnitape);
+		string adUnitId = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
+		this.admob_interstitial = new InterstitialAd(adUnitId);
 		AdRequest request = new AdRequest.Builder().Build();
 		this.admob_interstitial.LoadAd(request);
 		this.admob_interstitial.OnAdClosed += HandleAdClosed;

@@ -162,8 +162,8 @@ public class menu_rank : MonoBehaviour {
 					"easeType", iTween.EaseType.easeOutCubic));
 				sound_cont1.PlaySound (sound_cont.SE_OPEN);
 
-				// Opens the newest city's preview on entry; 30 here means no new entry.
-				if (general1.nowrank >= 0 && general1.nowrank < 30) {
+				// Opens the newest city's preview on entry; RANKMAX here means no new entry.
+				if (general1.nowrank >= 0 && general1.nowrank < general1.RANKMAX) {
 					move_rank_panel (general1.nowrank);
 				}
 
@@ -321,7 +321,7 @@ public class menu_rank : MonoBehaviour {
 				tr.GetComponent<Image> ().sprite = general1.sprite_buidings (lv, lv1_pat, general1.save1.rank[now_open_panel].pic);
 				float tx = general1.sprite_buidings (lv, lv1_pat, general1.save1.rank[now_open_panel].pic).rect.width;
 				float ty = general1.sprite_buidings (lv, lv1_pat, general1.save1.rank[now_open_panel].pic).rect.height;
-				RectTransform rt = tr.GetComponent<RectTransform> () as RectTransform;
+				RectTransform rt = tr.GetComponent<RectTransform> ();
 				rt.sizeDelta = new Vector2 (tx ,ty);
 				if (general1.save1.flg_small == 1) {
 					// Height offsets are indexed by level minus one, so level must be at least 1;
@@ -383,7 +383,7 @@ public class menu_rank : MonoBehaviour {
 				rank_pl [i].GetComponent<Button> ().onClick.AddListener (() => push_rank_panel (j));
 			}
 		}
-		if (general1.nowrank == 30) {
+		if (general1.nowrank == general1.RANKMAX) {
 			mark_new.SetActive (false);
 		} else {
 			mark_new.SetActive (true);

@@ -250,13 +250,13 @@ public partial class play_cont : MonoBehaviour {
 					sound_cont1.PlaySound(sound_cont.SE_LEVEL1, se_pitch);	// レベルアップ効果音
 					anim_cont1.level_effect( general1.save1.nowplay.block[level_mx + level_my * 5].level, level_mx, level_my );
 block_disp_all();
-Transform buid1 = block_obj[level_my, level_mx].transform.Find("build");
-buid1.localPosition = new Vector3(
+Transform build1 = block_obj[level_my, level_mx].transform.Find("build");
+build1.localPosition = new Vector3(
 	0,
 	general1.buid_dy[0, general1.save1.nowplay.block[level_mx + level_my * 5].level - 1],
-	buid1.localPosition.z
+	build1.localPosition.z
 );
-buid1.localScale = new Vector3(1, 1, 1);
+build1.localScale = new Vector3(1, 1, 1);
 // レベルアップアニメーション
 anim_cont.levelup(block_obj[level_my, level_mx].transform.Find("build").gameObject);
 				}

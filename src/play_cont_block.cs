@@ -9,7 +9,7 @@ public partial class play_cont : MonoBehaviour {
 		for( int y = 0; y < 5; y++ ){
 			for( int x = 0; x < 5; x++ ){
 				// All 25 block objects are made once and reused by showing and hiding them.
-				block_obj[y, x] = Instantiate(pf_block) as GameObject;
+				block_obj[y, x] = Instantiate(pf_block);
 				block_obj[y, x].transform.parent = block_field.transform;
 				block_obj[y, x].SetActive(false);
 			}
