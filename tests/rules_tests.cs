@@ -1,4 +1,4 @@
-// The rules the jobs rest on, related cases grouped.
+// The rules the game rests on, related cases grouped.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

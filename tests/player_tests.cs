@@ -1,4 +1,4 @@
-// One short test a job of shared/JOBS.md, played through the start program's commands.
+// One short test for each thing the player does, played through the start program's commands.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static game;
 
-public class jobs_tests {
+public class player_tests {
 	[Fact]
 	public void start_shows_howto_first_then_picture_select(){
 		fresh();
